@@ -73,6 +73,7 @@ public class Panel : MonoBehaviour
                 tileMap[i, j].x = i;
                 tileMap[i, j].y = j;
                 tileMap[i, j].parentPanel = this;
+                tileMap[i, j].TileImage = oj.GetComponent<Image>();
 
                 tileMap[i, j].fonSprite = fonSprite;
                 tileMap[i, j].patternSprite = patternSprite;
@@ -449,7 +450,7 @@ public class Panel : MonoBehaviour
             panelUP.DistortionMap(downLines, PRD.C, true, false);
         }
     }
-    public void Blackout(Tile[] dontBlacout)
+    public void Blackout(Tile[] dontBlacout = null)
     {
         // A tile listed in dontBlacout keeps its look and input.
         for (int i = 0; i < tileMap.GetLength(0); i++)
