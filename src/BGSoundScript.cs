@@ -7,7 +7,7 @@ public class BGSoundScript : MonoBehaviour
 {
     public AudioClip coinClip;
     public AudioClip clickClip;
-    static AudioSource source;
+    AudioSource source;
     static BGSoundScript sounds;
 
     void Start()
@@ -18,11 +18,11 @@ public class BGSoundScript : MonoBehaviour
 
     public static void Coin()
     {
-        source.PlayOneShot(sounds.coinClip);
+        sounds.source.PlayOneShot(sounds.coinClip);
     }
 
     public static void Click()
     {
-        source.PlayOneShot(sounds.clickClip);
+        sounds.source.PlayOneShot(sounds.clickClip);
     }
 }

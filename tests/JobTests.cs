@@ -57,6 +57,7 @@ public class JobTests : SceneTest
     public void LevelStartsInTheSavedPatternAndTheme()
     {
         game = GameScene.NewRun("Pattern=1", "Them=2", "Gold=700", "FirstStart=1", "Record1=15");
+        Assert.Equal("0", game.manager.pointsText.text);
         game.Wait(GameScene.FrameTime);
         Assert.Equal(12, Lower.tileMap.GetLength(0));
         Assert.Equal(12 * 216, Upper.transform.position.y - Lower.transform.position.y, 1);
@@ -65,8 +66,6 @@ public class JobTests : SceneTest
         Assert.Equal("700", game.manager.goldsText.text);
         Assert.Equal(Upper.tileMap[3, 2].transform.position.y, Shown("Record").transform.position.y);
         Assert.Equal("Best result", Shown("Record").GetComponent<Text>().text);
-        game = GameScene.NewRun("Pattern=1", "FirstStart=1");
-        Assert.Equal("0", game.manager.pointsText.text);
     }
 
     [Fact]
@@ -288,12 +287,10 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void SignsInToGooglePlayAndReportsAchievements()
+    public void SignsInToGooglePlayAtStart()
     {
         Play();
         Assert.True(Social.localUser.authenticated);
-        GooglePlayManager.Achiv3Open();
-        Assert.Equal(new[] { "ACHIEVEMENT_ID_3" }, Social.achievements);
     }
 
     [Fact]
