@@ -163,9 +163,8 @@ public class Tile : MonoBehaviour ,IBeginDragHandler, IDragHandler, IEndDragHand
     public void OnDrag(PointerEventData eventData)
     {
         eventData.pointerDrag = this.gameObject;
-        // Screen.width / 800 is integer division, so on screens under 800 px wide the limit is 0
-        // and any movement ends the drag at once.
-        if (Vector2.Distance(eventData.pressPosition, eventData.position) > Screen.width / 800 * mySize)
+        // The drag ends once the finger has moved more than Screen.width / 800 times the tile size.
+        if (Vector2.Distance(eventData.pressPosition, eventData.position) > Screen.width / 800f * mySize)
         {
             OnEndDrag(eventData);
         }

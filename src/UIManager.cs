@@ -67,15 +67,15 @@ public class UIManager : MonoBehaviour
 
     public void Continue()
     {
-        // During game over, Continue plays a rewarded video when one is ready; otherwise it just
-        // closes the window as a resume from pause.
+        // During game over, Continue plays a rewarded video when one is ready; outside game over it
+        // just closes the window as a resume from pause.
         if (gameOver && Advertisement.IsReady("rewardedVideo"))
         {
             ShowOptions options = new ShowOptions();
             options.resultCallback = HandleShowResult;
             Advertisement.Show("rewardedVideo", options);
         }
-        else
+        else if (!gameOver)
         {
             manager.PauseOff();
             Time.timeScale = 1;

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -97,6 +98,16 @@ public class JobTests : SceneTest
         Assert.Contains("sound: click", log.ToString());
         game.Wait(0.5f);
         Assert.Null(Shown("TileEffect"));
+
+        // On a 720 px wide screen a swipe whose first pixels go a little up still goes left.
+        Lower.ChangeTiles(Lower.tileMap[1, 1], 1);
+        Screen.width = 720;
+        Vector2 from = (Vector2)Lower.tileMap[1, 2].transform.position + new Vector2(Screen.width / 2f, Screen.height / 2f);
+        InputModule.Press(from);
+        for (float d = 0; d <= 240; d += 10) InputModule.Move(from + new Vector2(-3 - d, 8));
+        InputModule.Release();
+        Assert.True(Lower.tileMap[1, 1].color);
+        Assert.False(Lower.tileMap[2, 2].color);
     }
 
     [Fact]
