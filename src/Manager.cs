@@ -37,7 +37,7 @@ public class Manager : MonoBehaviour
     float heightConvas;
 
     float tileSize;
-    int countTileWidth;
+    int lineCount;
     float panelHeight;
     [HideInInspector]
     public int patternID;
@@ -82,13 +82,13 @@ public class Manager : MonoBehaviour
         // Rounds the row count up to a whole multiple of the pattern's line count, with at least
         // one row more than fits on screen. Example: 5 tiles of 216 across a 1080x1920 canvas
         // gives 1920/216=8, +1=9; with a 4-line pattern, 9/4=2, +1=3, times 4 = 12 rows.
-        countTileWidth = (((int)(heightConvas / tileSize) + 1) / patt.LineCount(patternID) + 1) * patt.LineCount(patternID);
+        lineCount = (((int)(heightConvas / tileSize) + 1) / patt.LineCount(patternID) + 1) * patt.LineCount(patternID);
 
-        panelHeight = countTileWidth * tileSize;
+        panelHeight = lineCount * tileSize;
 
         // Index of the panel, counted in creation order, that holds the record row; record %
-        // countTileWidth gives the row inside it.
-        recordPanel = record / countTileWidth;
+        // lineCount gives the row inside it.
+        recordPanel = record / lineCount;
 
 
         CreatePanelDef();
@@ -193,7 +193,7 @@ public class Manager : MonoBehaviour
 
         panel.panelDown = panelDown;
         panel.panelUP = panelUp;
-        panel.lineCount = countTileWidth;
+        panel.lineCount = lineCount;
         if (!panel.changed)
         {
             panel.GenerateMap();
@@ -221,9 +221,9 @@ public class Manager : MonoBehaviour
         if (record != 0 && countPanel == recordPanel)
         {
 
-            Debug.Log(record % countTileWidth);
+            Debug.Log(record % lineCount);
             recordGameObject = Instantiate(recordPref, rtCan);
-            recordGameObject.GetComponent<GameRecordText>().tileRt = panel.tileMap[(record % countTileWidth), 2].GetComponent<RectTransform>();
+            recordGameObject.GetComponent<GameRecordText>().tileRt = panel.tileMap[(record % lineCount), 2].GetComponent<RectTransform>();
             recordGameObject.transform.SetSiblingIndex(2);
         }
         if (countPanel == recordPanel + 2 && recordGameObject != null)
@@ -269,9 +269,9 @@ public class Manager : MonoBehaviour
         startSpeed += deltaSpeed / startSpeed * Time.deltaTime;
         deltaSpeed += -(deltaSpeed / 150f) * Time.deltaTime;
         // Both panels move by the same amount each frame so the gap between them never changes.
-        float moveVarieble = startSpeed * Time.deltaTime;
-        rtPanel1.Translate(new Vector2(0, -moveVarieble));
-        rtPanel2.Translate(new Vector2(0, -moveVarieble));
+        float moveDistance = startSpeed * Time.deltaTime;
+        rtPanel1.Translate(new Vector2(0, -moveDistance));
+        rtPanel2.Translate(new Vector2(0, -moveDistance));
     }
     void PointsAdd()
     {
