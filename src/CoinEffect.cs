@@ -42,9 +42,9 @@ public class CoinEffect : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		//Distance to move this frame
-		float distanceMoveing = (Time.realtimeSinceStartup - lastTime)*speed;
+		float distanceMoving = (Time.realtimeSinceStartup - lastTime)*speed;
 		// Real time ignores Time.timeScale; a 0.02 s frame at speed 500 moves 10 units.
-		rt.Translate(unitVector * distanceMoveing);
+		rt.Translate(unitVector * distanceMoving);
 		// Passing the target's height in the flight direction counts as arrival.
 		if ((rt.position.y - coin.position.y > 0 && up) || (rt.position.y - coin.position.y < 0 && !up)) {
 			Destroy (gameObject);

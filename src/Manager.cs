@@ -33,8 +33,8 @@ public class Manager : MonoBehaviour
 
     RectTransform rtCan;
 
-    float widthConvas;
-    float heightConvas;
+    float widthCanvas;
+    float heightCanvas;
 
     float tileSize;
     int lineCount;
@@ -67,12 +67,12 @@ public class Manager : MonoBehaviour
         effectsGame = this.gameObject.GetComponent<EffectsGame>();
         oldGolds = SaveLoad.Gold;
         Thems();
-        InitializeCompanent();
+        InitializeComponent();
 
-        widthConvas = rtCan.sizeDelta.x;
-        heightConvas = rtCan.sizeDelta.y;
+        widthCanvas = rtCan.sizeDelta.x;
+        heightCanvas = rtCan.sizeDelta.y;
 
-        tileSize = widthConvas / 5;
+        tileSize = widthCanvas / 5;
 
         Pattern patt = new Pattern();
 
@@ -82,7 +82,7 @@ public class Manager : MonoBehaviour
         // Rounds the row count up to a whole multiple of the pattern's line count, with at least
         // one row more than fits on screen. Example: 5 tiles of 216 across a 1080x1920 canvas
         // gives 1920/216=8, +1=9; with a 4-line pattern, 9/4=2, +1=3, times 4 = 12 rows.
-        lineCount = (((int)(heightConvas / tileSize) + 1) / patt.LineCount(patternID) + 1) * patt.LineCount(patternID);
+        lineCount = (((int)(heightCanvas / tileSize) + 1) / patt.LineCount(patternID) + 1) * patt.LineCount(patternID);
 
         panelHeight = lineCount * tileSize;
 
@@ -110,10 +110,10 @@ public class Manager : MonoBehaviour
         patternID = SaveLoad.Pattern;
         themID = SaveLoad.Them;
 
-        thems.ThemsSprits(themID, out fonSprite, out patternSprite, out goldSprite, out dontColorSprite, out colorSprite);
+        thems.ThemsSprites(themID, out fonSprite, out patternSprite, out goldSprite, out dontColorSprite, out colorSprite);
 
     }
-    void InitializeCompanent()
+    void InitializeComponent()
     {
         uiManager = this.gameObject.GetComponent<UIManager>();
         rtCan = this.gameObject.GetComponent<RectTransform>();
@@ -137,7 +137,7 @@ public class Manager : MonoBehaviour
         panel1Script = panel1.GetComponent<Panel>();
 
         glgPanel1.cellSize = new Vector2(tileSize, tileSize);
-        rtPanel1.sizeDelta = new Vector2(widthConvas, panelHeight);
+        rtPanel1.sizeDelta = new Vector2(widthCanvas, panelHeight);
 
         CustomizePanel(glgPanel1, rtPanel1, panel1Script, null, null, null);
 
@@ -152,7 +152,7 @@ public class Manager : MonoBehaviour
         panel2Script = panel2.GetComponent<Panel>();
 
         glgPanel2.cellSize = new Vector2(tileSize, tileSize);
-        rtPanel2.sizeDelta = new Vector2(widthConvas, panelHeight);
+        rtPanel2.sizeDelta = new Vector2(widthCanvas, panelHeight);
 
         CustomizePanel(glgPanel2, rtPanel2, panel2Script, null, panel1Script, rtPanel1);
 
@@ -207,7 +207,7 @@ public class Manager : MonoBehaviour
         {
             Training tr = this.gameObject.GetComponent<Training>();
             tr.enabled = true;
-            tr.Inizialisation(uiManager.backgroundWindow, panel, panel1Script);
+            tr.Initialization(uiManager.backgroundWindow, panel, panel1Script);
         }
         else
         {

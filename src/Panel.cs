@@ -450,20 +450,20 @@ public class Panel : MonoBehaviour
             panelUP.DistortionMap(downLines, PRD.C, true, false);
         }
     }
-    public void Blackout(Tile[] dontBlacout = null)
+    public void Blackout(Tile[] dontBlackout = null)
     {
-        // A tile listed in dontBlacout keeps its look and input.
+        // A tile listed in dontBlackout keeps its look and input.
         for (int i = 0; i < tileMap.GetLength(0); i++)
         {
             for (int j = 0; j < tileMap.GetLength(1); j++)
             {
                 bool blk = true;
-                if (dontBlacout != null)
+                if (dontBlackout != null)
                 {
-                    for (int k = 0; k < dontBlacout.Length; k++)
+                    for (int k = 0; k < dontBlackout.Length; k++)
                     {
 
-                        if (tileMap[i, j] == dontBlacout[k])
+                        if (tileMap[i, j] == dontBlackout[k])
                         {
                             blk = false;
                         }

@@ -15,7 +15,7 @@ public class Thems : MonoBehaviour
     public Sprite[] dontColorSprites;
     public Color[] colorSprites;
 
-    public void ThemsSprits(int id, out Sprite fonSprite, out Sprite patternSprite, out Sprite goldSprite, out Sprite dontColorSprite, out Color colorSprite)
+    public void ThemsSprites(int id, out Sprite fonSprite, out Sprite patternSprite, out Sprite goldSprite, out Sprite dontColorSprite, out Color colorSprite)
     {
         fonSprite = fonSprites[id];
         patternSprite = patternSprites[id];

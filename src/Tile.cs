@@ -235,7 +235,7 @@ public class Tile : MonoBehaviour ,IBeginDragHandler, IDragHandler, IEndDragHand
         {
             Vector2 deltaPos = eventData.pressPosition - eventData.position;
 
-            ChengeTile(deltaPos);
+            ChangeTile(deltaPos);
             BGSoundScript.Click();
 
 
@@ -243,7 +243,7 @@ public class Tile : MonoBehaviour ,IBeginDragHandler, IDragHandler, IEndDragHand
         }
     }
 
-    void ChengeTile(Vector2 deltaPos)
+    void ChangeTile(Vector2 deltaPos)
     {
         // Moves toward the drag direction only into a neighbor that is not a displaced colored
         // tile, falling back to the other axis as in MissTile.
@@ -258,7 +258,7 @@ public class Tile : MonoBehaviour ,IBeginDragHandler, IDragHandler, IEndDragHand
                 else
                 {
                     deltaPos.x = 0;
-                    ChengeTile(deltaPos);
+                    ChangeTile(deltaPos);
                 }
 
             }
@@ -272,7 +272,7 @@ public class Tile : MonoBehaviour ,IBeginDragHandler, IDragHandler, IEndDragHand
                 else
                 {
                     deltaPos.x = 0;
-                    ChengeTile(deltaPos);
+                    ChangeTile(deltaPos);
                 }
             }
         }
@@ -287,7 +287,7 @@ public class Tile : MonoBehaviour ,IBeginDragHandler, IDragHandler, IEndDragHand
                 else
                 {
                     deltaPos.y = 0;
-                    ChengeTile(deltaPos);
+                    ChangeTile(deltaPos);
                 }
             }
             else
@@ -300,7 +300,7 @@ public class Tile : MonoBehaviour ,IBeginDragHandler, IDragHandler, IEndDragHand
                 else
                 {
                     deltaPos.y = 0;
-                    ChengeTile(deltaPos);
+                    ChangeTile(deltaPos);
                 }
             }
         }

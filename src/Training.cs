@@ -30,12 +30,12 @@ public class Training : MonoBehaviour
     int stage;
     bool blockPanelOn;
 
-    public void Inizialisation(GameObject _blockPanal, Panel _panel, Panel _downPanel)
+    public void Initialization(GameObject _blockPanel, Panel _panel, Panel _downPanel)
     {
         downPanel = _downPanel;
         panel = _panel;
         TileMap = panel.tileMap;
-        blockPanel = _blockPanal;
+        blockPanel = _blockPanel;
         RTChangeTile = new RectTransform [2];
 
         // The tutorial always uses tiles (1,3), (1,4) and (3,1), so the map must be at least 4 by

@@ -16,7 +16,7 @@ public class UIManager : MonoBehaviour
     public GameObject lootBox;
     public GameObject rateGamesWindow;
     public GameObject coinsForVideo;
-    bool coinsForVideoWathing;
+    bool coinsForVideoWatched;
 
     public Text windowText;
     public Text pointText;
@@ -126,7 +126,7 @@ public class UIManager : MonoBehaviour
 
     /// <summary>
     /// A finished or skipped video both grant 100 coins; only a finished one plays the effect.
-    /// Either way the offer is hidden, and coinsForVideoWathing keeps it from reappearing.
+    /// Either way the offer is hidden, and coinsForVideoWatched keeps it from reappearing.
     /// </summary>
     void HandleShowResultCoins(ShowResult result)
     {
@@ -134,13 +134,13 @@ public class UIManager : MonoBehaviour
         {
             Debug.Log("Video completed - Offer a reward to the player");
             manager.golds += 100;
-            coinsForVideoWathing = true;
+            coinsForVideoWatched = true;
             gameObject.GetComponent<EffectsGame>().ShowCoinsEffectForVideo();
         }
         else if (result == ShowResult.Skipped)
         {
             manager.golds += 100;
-            coinsForVideoWathing = true;
+            coinsForVideoWatched = true;
         }
         else if (result == ShowResult.Failed)
         {
@@ -202,7 +202,7 @@ public class UIManager : MonoBehaviour
     {
         // The coin offer needs the continue already used, no rate prompt showing, no reward earned
         // yet, at least 200 points and an ad ready.
-        if (!reGame && !rateGamesWindow.active && !coinsForVideoWathing && manager.points >= 200 && Advertisement.IsReady("rewardedVideo"))
+        if (!reGame && !rateGamesWindow.active && !coinsForVideoWatched && manager.points >= 200 && Advertisement.IsReady("rewardedVideo"))
             coinsForVideo.SetActive(true);
     }
 
